@@ -119,7 +119,6 @@ public class LuckyWheelDetector : MonoBehaviour
         if (CarIndex != -1)
         {
             menuManagement.carUpgradesAndPurchase.GiveCarReward(CarIndex, availableCars[CarIndex].carClass, availableCars);
-            PlayerPrefs.SetFloat("CurrentGasoline" + CarIndex, dataManager.carData.cars[CarIndex].currentGasolineTankSize);
             menuManagement.WriteCarGasolineValues();
             
             menuManagement.UpdateUserUI();

@@ -675,9 +675,7 @@ public class SeasonManager : MonoBehaviour
                         StartCoroutine(CloseLockScreen(seasons[1].lockedScreen));
 
 
-                        // GetInt only reads, using 1 as the default, and the result is ignored, so
-                        // "LastSeason" is left unchanged.
-                        PlayerPrefs.GetInt("LastSeason", 1);
+                        PlayerPrefs.SetInt("LastSeason", 1);
                     }
                     else
                     {
@@ -698,7 +696,7 @@ public class SeasonManager : MonoBehaviour
                         StartCoroutine(CloseLockScreen(seasons[2].lockedScreen));
 
 
-                        PlayerPrefs.GetInt("LastSeason", 2);
+                        PlayerPrefs.SetInt("LastSeason", 2);
                     }
                     else
                     {
@@ -719,7 +717,7 @@ public class SeasonManager : MonoBehaviour
                         StartCoroutine(CloseLockScreen(seasons[3].lockedScreen));
 
 
-                        PlayerPrefs.GetInt("LastSeason", 3);
+                        PlayerPrefs.SetInt("LastSeason", 3);
 
                     }
                     else
@@ -739,7 +737,7 @@ public class SeasonManager : MonoBehaviour
                         StartCoroutine(CloseLockScreen(seasons[4].lockedScreen));
 
 
-                        PlayerPrefs.GetInt("LastSeason", 4);
+                        PlayerPrefs.SetInt("LastSeason", 4);
                     }
                     else
                     {
@@ -762,9 +760,7 @@ public class SeasonManager : MonoBehaviour
                 {
                     if (PlayerPrefs.GetInt("S1AnimHell") == 0)
                     {
-                        // The Animator enabled here is on the normal season's lock screen, while
-                        // the one closed after the delay is the harder-mode screen.
-                        seasons[1].lockedScreen.GetComponent<Animator>().enabled = true;
+                        hellSeasons[1].lockedScreen.GetComponent<Animator>().enabled = true;
                         PlayerPrefs.SetInt("S1AnimHell", 1);
                         StartCoroutine(CloseLockScreen(hellSeasons[1].lockedScreen));
 
@@ -783,7 +779,7 @@ public class SeasonManager : MonoBehaviour
                 {
                     if (PlayerPrefs.GetInt("S2AnimHell") == 0)
                     {
-                        seasons[2].lockedScreen.GetComponent<Animator>().enabled = true;
+                        hellSeasons[2].lockedScreen.GetComponent<Animator>().enabled = true;
                         PlayerPrefs.SetInt("S2AnimHell", 1);
                         StartCoroutine(CloseLockScreen(hellSeasons[2].lockedScreen));
 
@@ -802,7 +798,7 @@ public class SeasonManager : MonoBehaviour
                 {
                     if (PlayerPrefs.GetInt("S3AnimHell") == 0)
                     {
-                        seasons[3].lockedScreen.GetComponent<Animator>().enabled = true;
+                        hellSeasons[3].lockedScreen.GetComponent<Animator>().enabled = true;
                         PlayerPrefs.SetInt("S3AnimHell", 1);
                         StartCoroutine(CloseLockScreen(hellSeasons[3].lockedScreen));
 
@@ -820,7 +816,7 @@ public class SeasonManager : MonoBehaviour
                 {
                     if (PlayerPrefs.GetInt("S4AnimHell") == 0)
                     {
-                        seasons[4].lockedScreen.GetComponent<Animator>().enabled = true;
+                        hellSeasons[4].lockedScreen.GetComponent<Animator>().enabled = true;
                         PlayerPrefs.SetInt("S4AnimHell", 1);
                         StartCoroutine(CloseLockScreen(hellSeasons[4].lockedScreen));
 
@@ -940,8 +936,8 @@ public class SeasonManager : MonoBehaviour
 
         userTotalHellLevelCount = 0;
 
-        // Counts keys 0-49, while the season checks read from 1, so key 50 is never counted here.
-        for (int i = 0; i < 50; i++)
+        // Counts keys 1-50, the level numbers the season checks read.
+        for (int i = 1; i <= 50; i++)
         {
             if (PlayerPrefs.GetInt("HellModeLevel" + i) == 1)
             {
@@ -1010,7 +1006,7 @@ public class SeasonManager : MonoBehaviour
         
         // Hell Season Progress Calculator
 
-        for (int i = 0; i < 50; i++)
+        for (int i = 1; i <= 50; i++)
         {
             if (PlayerPrefs.GetInt("HellModeLevel" + i) == 1)
             {

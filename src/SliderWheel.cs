@@ -9,7 +9,7 @@ public class SliderWheel : MonoBehaviour
 {
     public Slider sliderUi;
     /// <summary>
-    /// Nothing here ever sets this false, so the zeroing branch never runs.
+    /// True while the slider is held; on release the wheel centres.
     /// </summary>
     bool basildi = true;
     // Start is called before the first frame update
@@ -38,11 +38,11 @@ public class SliderWheel : MonoBehaviour
 
     public void bas()
     { 
-    
+        basildi = true;
     }
 
        public void cek()
     {
-        
+        basildi = false;
     }
 }
