@@ -43,6 +43,7 @@ public class Host
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             output.WriteLine("error: " + e.Message);
+            if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) output.WriteLine(e.StackTrace);
         }
     }
 
@@ -50,10 +51,10 @@ public class Host
     {
         switch (w[0])
         {
-            case "load": SceneManager.LoadScene(w[1]); break;
+            case "load": SceneManager.LoadScene(w[1]); EngineLoop.Frame(); break;
             case "frames": for (int i = int.Parse(w[1]); i > 0; i--) EngineLoop.Frame(); break;
             case "call": Call(w[1], w[2], w.Skip(3).ToArray(), false); break;
-            case "context": Call(w[1], w[2], new string[0], true); break;
+            case "context": Call(w[1], string.Join(" ", w.Skip(2)), new string[0], true); break;
             case "set": SetPath(Target(w[1], w[2]), w[2].Split('.'), Convert(string.Join(" ", w.Skip(3)), null, w[2])); break;
             case "get": output.WriteLine(Show(GetPath(Target(w[1], w[2]), w[2].Split('.')))); break;
             case "click": Click(Find(w[1])); break;
@@ -187,9 +188,10 @@ public class Host
     static string Show(object value)
     {
         if (value is string || value == null) return value as string ?? "null";
-        if (value is IEnumerable items) return "[" + string.Join(", ", items.Cast<object>().Select(Show)) + "]";
         if (value is IFormattable formattable) return formattable.ToString(null, CultureInfo.InvariantCulture);
-        return value.ToString();
+        if (value.GetType().IsValueType || value is UnityEngine.Object || value is Type) return value.ToString();
+        if (value is IList list && list.Cast<object>().Any(item => item is UnityEngine.Object)) return "[" + string.Join(", ", list.Cast<object>().Select(Show)) + "]";
+        return JsonUtility.ToJson(value);
     }
 
     void Click(GameObject target)

@@ -93,8 +93,7 @@ public static class Scenes
         }
 
         var cars = new List<GameObject>();
-        int carCount = JsonUtility.FromJson<CarCount>(Resources.Load<TextAsset>("GameData").text).carData.cars.Count;
-        for (int i = 0; i < carCount; i++)
+        for (int i = 0; i < DataManager.instance.carData.cars.Count; i++)
         {
             var car = new GameObject("Car" + i);
             car.SetActive(false);
@@ -120,7 +119,7 @@ public static class Scenes
         shop.UnlockedImageCarClass = Add<Image>(garage, "UnlockedImageCarClass");
         shop.carLockedSeasonText = Label(shop.UnlockedImageCarClass.gameObject, "CarLockedSeasonText");
         shop.choosedCarImage = Add<Image>(garage, "ChoosedCarImage");
-        NewButton(garage, "BackButton", shop.GoBack);
+        NewButton(garage, "BackButton", () => { shop.GoBack(); shop.ReturnToMenu(); });
 
         var upgrades = Child(garage, "Upgrades");
         shop.engineUpgradeSlider = Add<Slider>(upgrades, "EngineSlider");
@@ -199,11 +198,6 @@ public static class Scenes
         NewButton(garage, "PreviousCarButton", () => menu.ChooseCar((menu.selectedCarIndex + cars.Count - 1) % cars.Count));
     }
 
-    class CarCount
-    {
-        public DataManager.CarData carData;
-    }
-
     static void BuildSeasons(GameObject managers, GameObject canvas)
     {
         var seasonManager = managers.AddComponent<SeasonManager>();
@@ -239,7 +233,8 @@ public static class Scenes
             var hellSeason = new SeasonManager.HellSeason
             {
                 seasonName = "Hard Season " + (i + 1),
-                maxLevelCount = (i + 1) * 10 + 1,
+                maxLevelCount = i * 10 + 1,
+                isOpened = i == 0,
                 reqCarClass = (SeasonManager.HellSeason.ReqCarClass)season.reqCarClass,
                 lockedScreen = Child(hellPanel, "LockedScreen"),
                 requireText = Label(hellPanel, "RequireText"),

@@ -269,6 +269,7 @@ public class WheelDrive : MonoBehaviour
                 rimObject.transform.localEulerAngles = Vector3.zero;
                 rimObject.transform.localScale = new Vector3(1, 1, 1);
                 rimObject.name = "Rims";
+                rimObject.transform.SetAsFirstSibling();
             }
 
             if (wheelCollider.CompareTag("RightWheel"))
@@ -279,6 +280,7 @@ public class WheelDrive : MonoBehaviour
                 // An x scale of -1 mirrors the rim for the right side.
                 rimObject.transform.localScale = new Vector3(-1, 1, 1);
                 rimObject.name = "Rims";
+                rimObject.transform.SetAsFirstSibling();
 
             }
         }

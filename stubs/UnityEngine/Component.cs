@@ -139,6 +139,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.deltaTime = FrameTime;
+            SceneManagement.SceneManager.LoadPending();
             foreach (var b in behaviours.ToArray())
             {
                 if (!b.started && b.isActiveAndEnabled && !b.destroyed)
@@ -187,6 +188,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             coroutines.Clear();
             invokes.Clear();
+            SceneManagement.SceneManager.CancelPending();
             PlayerPrefs.DeleteAll();
             Input.Clear();
             Time.time = 0;

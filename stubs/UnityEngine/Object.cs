@@ -74,6 +74,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroyOnLoad;
+        readonly Transform ownTransform;
         bool active = true;
 
         public int layer;
@@ -83,9 +84,9 @@ namespace UnityEngine
         {
             this.name = name;
             var transformType = components.Contains(typeof(RectTransform)) ? typeof(RectTransform) : typeof(Transform);
-            var t = (Transform)Activator.CreateInstance(transformType);
-            t.gameObject = this;
-            this.components.Add(t);
+            ownTransform = (Transform)Activator.CreateInstance(transformType);
+            ownTransform.gameObject = this;
+            this.components.Add(ownTransform);
             EngineLoop.objects.Add(this);
             foreach (var type in components.Where(c => !typeof(Transform).IsAssignableFrom(c)))
             {
@@ -93,7 +94,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform { get { return (Transform)components[0]; } }
+        public Transform transform { get { return ownTransform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }

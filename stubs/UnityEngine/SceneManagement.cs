@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's scene manager and events (Unity is not on these machines).
-// Loading a scene ends the objects of the old one but those kept with DontDestroyOnLoad, then raises
-// sceneLoaded, where the host builds the new scene.
+// As in the engine, a scene asked for loads at the start of the next frame: the objects of the old
+// one end, but those kept with DontDestroyOnLoad, then sceneLoaded is raised, where the host builds
+// the new scene.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -30,12 +31,20 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static Scene active;
+        static string pending;
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return active; }
 
-        public static void LoadScene(string sceneName)
+        public static void LoadScene(string sceneName) { pending = sceneName; }
+
+        internal static void CancelPending() { pending = null; }
+
+        internal static void LoadPending()
         {
+            if (pending == null) return;
+            string sceneName = pending;
+            pending = null;
             foreach (var root in EngineLoop.objects.Where(o => o.transform.parent == null && !o.dontDestroyOnLoad).ToArray()) root.DestroyNow();
             active = new Scene { name = sceneName };
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);

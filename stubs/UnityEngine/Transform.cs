@@ -27,6 +27,12 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
+        public void SetAsFirstSibling()
+        {
+            parentTransform.children.Remove(this);
+            parentTransform.children.Insert(0, this);
+        }
+
         /// <summary>A direct child by name, or a path of names joined by '/'.</summary>
         public Transform Find(string path)
         {
