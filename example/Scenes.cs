@@ -69,7 +69,9 @@ public static class Scenes
 
     static void BuildMenu()
     {
-        Root("DataManager").AddComponent<DataManager>();
+        var dataManager = Root("DataManager");
+        dataManager.AddComponent<DataManager>();
+        dataManager.SetActive(true);
         var managers = Root("Managers");
         managers.AddComponent<GAManager>();
         managers.AddComponent<FirebaseManager>();
