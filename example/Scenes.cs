@@ -54,7 +54,7 @@ public static class Scenes
     static Button NewButton(GameObject parent, string name, UnityEngine.Events.UnityAction onClick = null)
     {
         var button = Add<Button>(parent, name);
-        Label(button.gameObject, "Text");
+        Label(button.gameObject, "Text").text = name;
         if (onClick != null) button.onClick.AddListener(onClick);
         return button;
     }
@@ -387,6 +387,7 @@ public static class Scenes
         var car = Car(Root("Car"));
         game.carObjectP = car;
         var drive = car.GetComponent<WheelDrive>();
+        drive.carCollider = car.AddComponent<Collider>();
         car.layer = LayerMask.NameToLayer("Player");
         car.AddComponent<SliderWheel>().sliderUi = steerSlider;
         var sensors = car.AddComponent<ParkSensorManager>();
