@@ -74,20 +74,12 @@ public class Host
     public static GameObject Find(string path)
     {
         var names = path.Split(new[] { '/' }, 2);
-        var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Concat(AllRoots()).Where(t => t.parent == null && t.name == names[0]);
-        foreach (var root in roots)
+        foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects().Where(o => o.name == names[0]))
         {
-            var found = names.Length == 1 ? root : root.Find(names[1]);
+            var found = names.Length == 1 ? root.transform : root.transform.Find(names[1]);
             if (found != null) return found.gameObject;
         }
         throw new ArgumentException("no object " + path);
-    }
-
-    /// <summary>Inactive roots too: the garage's cars wait inactive until chosen.</summary>
-    static Transform[] AllRoots()
-    {
-        var spawned = MenuManagement.instance ? MenuManagement.instance.spawnedCars : null;
-        return spawned == null ? new Transform[0] : spawned.Select(c => c.transform).ToArray();
     }
 
     static Type FindType(string name)

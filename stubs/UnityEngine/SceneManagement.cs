@@ -24,6 +24,9 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+
+        /// <summary>Plain: every root object, those kept with DontDestroyOnLoad too.</summary>
+        public GameObject[] GetRootGameObjects() { return EngineLoop.objects.Where(o => o.transform.parent == null).ToArray(); }
     }
 
     public enum LoadSceneMode { Single, Additive }
