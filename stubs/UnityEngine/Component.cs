@@ -126,6 +126,7 @@ namespace UnityEngine
     /// <summary>
     /// The stand-in's player loop, which the host drives: each frame runs Start for scripts that have
     /// not started, FixedUpdate, Update, the due coroutines and Invokes, then the pending destroys.
+    /// As in the engine, an exception in one script is logged and the frame goes on.
     /// </summary>
     public static class EngineLoop
     {
@@ -145,7 +146,7 @@ namespace UnityEngine
                 if (!b.started && b.isActiveAndEnabled && !b.destroyed)
                 {
                     b.started = true;
-                    b.Send("Start");
+                    Safe(() => b.Send("Start"));
                 }
             }
             Run("FixedUpdate");
@@ -155,7 +156,7 @@ namespace UnityEngine
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) coroutines.Remove(c);
                 else if (Time.time >= c.resumeAt)
                 {
-                    c.Step();
+                    Safe(c.Step);
                     if (c.done) coroutines.Remove(c);
                 }
             }
@@ -163,7 +164,7 @@ namespace UnityEngine
             {
                 if (Time.time + FrameTime / 2 < invoke.at) continue;
                 invokes.Remove(invoke);
-                invoke.owner.Send(invoke.method);
+                Safe(() => invoke.owner.Send(invoke.method));
             }
             foreach (var obj in pendingDestroy.ToArray()) obj.DestroyNow();
             pendingDestroy.Clear();
@@ -175,7 +176,19 @@ namespace UnityEngine
         {
             foreach (var b in behaviours.ToArray())
             {
-                if (b.started && b.isActiveAndEnabled && !b.destroyed) b.Send(message);
+                if (b.started && b.isActiveAndEnabled && !b.destroyed) Safe(() => b.Send(message));
+            }
+        }
+
+        static void Safe(Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (Exception e)
+            {
+                Debug.Log("error: " + e.GetType().Name + ": " + e.Message);
             }
         }
 
