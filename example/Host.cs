@@ -43,7 +43,6 @@ public class Host
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
             output.WriteLine("error: " + e.Message);
-            if (Environment.GetEnvironmentVariable("HOST_TRACE") != null) output.WriteLine(e.StackTrace);
         }
     }
 
@@ -61,7 +60,7 @@ public class Host
             case "show": ShowTree(Find(w[1]).transform, ""); break;
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); break;
             case "axis": Input.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
-            case "trigger": Find(w[2]).SendMessage("OnTrigger" + char.ToUpper(w[1][0]) + w[1].Substring(1), Find(w[3]).GetComponent<Collider>()); break;
+            case "trigger" when new[] { "enter", "stay", "exit" }.Contains(w[1]): Find(w[2]).SendMessage("OnTrigger" + char.ToUpper(w[1][0]) + w[1].Substring(1), Find(w[3]).GetComponent<Collider>()); break;
             case "trigger2d": Find(w[1]).SendMessage("OnTriggerEnter2D", Find(w[2]).GetComponent<Collider2D>()); break;
             case "collide": Find(w[1]).SendMessage("OnCollisionEnter", new Collision(Find(w[2]).GetComponent<Collider>())); break;
             case "drag": Drag(Find(w[1]), w[2], w.Skip(3).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray()); break;
