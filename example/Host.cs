@@ -65,7 +65,7 @@ public class Host
             case "collide": Find(w[1]).SendMessage("OnCollisionEnter", new Collision(Find(w[2]).GetComponent<Collider>())); break;
             case "drag": Drag(Find(w[1]), w[2], w.Skip(3).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray()); break;
             case "pref": Pref(w); break;
-            default: throw new ArgumentException("unknown command " + w[0]);
+            default: throw new ArgumentException("unknown command " + string.Join(" ", w.Take(2)));
         }
     }
 

@@ -70,7 +70,6 @@ public class GameManagement : MonoBehaviour
 
     private void Start()
     {
-        parkSpots.Clear();
         parkSpotCount = FindObjectsOfType<ParkOnay>().Length;
         isTimerStarted = true;
     }
