@@ -10,6 +10,8 @@ public class PlayerData
 {
     public float coins;
     public List<CarAndUpgrades> carAndUpgrades = new List<CarAndUpgrades>();
+    /// <summary>Not saved: DataManager rebuilds it from the cars not purchased.</summary>
+    [System.NonSerialized]
     public List<DataManager.Car> userNotOwnedCars = new List<DataManager.Car>();
     public List<string> userOwnedCarClasses = new List<string>();
     public List<string> userOwnedCarClassesFromReward = new List<string>();

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
@@ -85,10 +86,23 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Public fields to and from JSON.</summary>
+    /// <summary>Public fields to and from JSON; a [NonSerialized] field is left out, as in the engine.</summary>
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            Converters = { new JsonStringEnumConverter() },
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SkipNonSerialized } },
+        };
+
+        static void SkipNonSerialized(JsonTypeInfo typeInfo)
+        {
+            foreach (var property in typeInfo.Properties)
+            {
+                if (property.AttributeProvider is System.Reflection.FieldInfo field && field.IsNotSerialized) property.ShouldSerialize = (obj, value) => false;
+            }
+        }
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
         public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
