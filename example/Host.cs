@@ -24,7 +24,11 @@ public class Host
     public static void Start()
     {
         EngineLoop.Reset();
-        if (!subscribed) SceneManager.sceneLoaded += Scenes.Build;
+        if (!subscribed)
+        {
+            SceneManager.sceneLoaded += Scenes.Build;
+            SceneManager.scenesInBuild.AddRange(Scenes.Names);
+        }
         subscribed = true;
         SceneManager.LoadScene("MainMenu");
         EngineLoop.Frame();
@@ -60,13 +64,19 @@ public class Host
             case "show": ShowTree(Find(w[1]).transform, ""); break;
             case "key": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), w[2] == "down"); break;
             case "axis": Input.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture)); break;
-            case "trigger" when new[] { "enter", "stay", "exit" }.Contains(w[1]): Find(w[2]).SendMessage("OnTrigger" + char.ToUpper(w[1][0]) + w[1].Substring(1), Find(w[3]).GetComponent<Collider>()); break;
-            case "trigger2d": Find(w[1]).SendMessage("OnTriggerEnter2D", Find(w[2]).GetComponent<Collider2D>()); break;
-            case "collide": Find(w[1]).SendMessage("OnCollisionEnter", new Collision(Find(w[2]).GetComponent<Collider>())); break;
+            case "trigger" when new[] { "enter", "stay", "exit" }.Contains(w[1]): Contact(Find(w[2]), Find(w[3]), "OnTrigger" + char.ToUpper(w[1][0]) + w[1].Substring(1), Find(w[3]).GetComponent<Collider>()); break;
+            case "trigger2d": Contact(Find(w[1]), Find(w[2]), "OnTriggerEnter2D", Find(w[2]).GetComponent<Collider2D>()); break;
+            case "collide": Contact(Find(w[1]), Find(w[2]), "OnCollisionEnter", new Collision(Find(w[2]).GetComponent<Collider>())); break;
             case "drag": Drag(Find(w[1]), w[2], w.Skip(3).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray()); break;
             case "pref": Pref(w); break;
             default: throw new ArgumentException("unknown command " + string.Join(" ", w.Take(2)));
         }
+    }
+
+    /// <summary>A physics event: as in the engine, only between objects that are both active.</summary>
+    static void Contact(GameObject target, GameObject other, string message, object value)
+    {
+        if (target.activeInHierarchy && other.activeInHierarchy) target.SendMessage(message, value);
     }
 
     /// <summary>An object by its path of names from a root, e.g. Canvas/GaragePanel/BuyButton.</summary>

@@ -16,11 +16,14 @@ public static class Scenes
     static readonly List<GameObject> roots = new List<GameObject>();
     static GameObject prefabs;
 
+    /// <summary>The build settings: the scenes that can be loaded.</summary>
+    public static readonly string[] Names = { "MainMenu", "sahne1" };
+
     public static void Build(Scene scene, LoadSceneMode mode)
     {
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        if (scene.name.Contains("Menu")) BuildMenu();
+        if (scene.name == "MainMenu") BuildMenu();
         else if (scene.name == "sahne1") BuildLevel();
         else throw new ArgumentException("no scene named " + scene.name);
         foreach (var root in roots) root.SetActive(true);

@@ -62,18 +62,18 @@ public class ParkSensorManager : MonoBehaviour
 
 
 
-        // Front takes priority: if both are bought, only the rear collider is turned off.
+        // A side that was not bought has its collider turned off; with both bought, both stay on.
         if (!GameManagement.instance.isFrontSensorPurchased && !GameManagement.instance.isRearSensorPurchased)
         {
             audioSource.mute = true;
         }
-        else if (GameManagement.instance.isFrontSensorPurchased)
+        else if (!GameManagement.instance.isRearSensorPurchased)
         {
             audioSource.mute = false;
 
             rearSensorCollider.SetActive(false);
         }
-        else if (GameManagement.instance.isRearSensorPurchased)
+        else if (!GameManagement.instance.isFrontSensorPurchased)
         {
             audioSource.mute = false;
 

@@ -201,8 +201,8 @@ public class WheelDrive : MonoBehaviour
         float steerAngleVal = PlayerPrefs.GetFloat("SteerAngle" + CarName);
 
         brakeTorque = brakeTourqueVal;
-        torque = engineTorqueVal;
-        angle = steerAngleVal;
+        maxTorque = engineTorqueVal;
+        maxAngle = steerAngleVal;
     }
 
     /// <summary>
@@ -731,6 +731,7 @@ public class WheelDrive : MonoBehaviour
     {
         isPressedGas = false;
         gasinput = 0;
+        gameManagement.isGasPedalPushing = false;
     }
     /// <summary>
     /// gasinput takes vites, so with vites at 0 a held pedal still gives zero torque.
@@ -739,6 +740,8 @@ public class WheelDrive : MonoBehaviour
     {
         isPressedGas = true;
         gasinput = vites;
+        gameManagement.isFirstGas = true;
+        gameManagement.isGasPedalPushing = true;
     }
 
     /// <summary>
@@ -784,7 +787,7 @@ public class WheelDrive : MonoBehaviour
 
     public void menu()
     {
-        SceneManager.LoadScene("Menu");
+        SceneManager.LoadScene("MainMenu");
     }
 
     private Rigidbody myBody;

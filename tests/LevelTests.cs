@@ -21,9 +21,9 @@ public class LevelTests : GameTest
     {
         StartLevel();
         Run("click Canvas/GearD", "axis Vertical 1", "axis Horizontal -0.5", "key Space down", "frames 1");
-        Assert.Equal(-15f, Wheels[0].steerAngle);
+        Assert.Equal(-10f, Wheels[0].steerAngle);
         Assert.Equal(0f, Wheels[2].steerAngle);
-        Assert.Equal(300f, Wheels[2].motorTorque);
+        Assert.Equal(100f, Wheels[2].motorTorque);
         Assert.Equal(0f, Wheels[0].motorTorque);
         Assert.Equal(40f, Wheels[3].brakeTorque);
         Assert.Equal(0f, Wheels[1].brakeTorque);
@@ -39,19 +39,19 @@ public class LevelTests : GameTest
     public void TouchPedalsGearsAndCreepSetTheDrive()
     {
         StartLevel();
-        Car.isMobile = true;
+        Car.isMobile = true; // as the phone build's scene sets it
         Run("click Canvas/GearR", "frames 1");
         Assert.Equal(-1, Car.vites);
         Assert.True(Active("Car/BackLight"));
         Assert.False(Get<CinemachineFreeLook>("FollowCam").m_RecenterToTargetHeading.m_enabled);
         Run("call WheelDrive gas", "frames 1");
-        Assert.Equal(-300f, Wheels[2].motorTorque);
+        Assert.Equal(-100f, Wheels[2].motorTorque);
+        Assert.True(GameManagement.instance.isGasPedalPushing);
 
-        Run("call WheelDrive gasKes", "click Canvas/GearD", "set GameManagement isFirstGas true", "frames 60");
+        Run("call WheelDrive gasKes", "click Canvas/GearD", "frames 60");
+        Assert.False(GameManagement.instance.isGasPedalPushing);
         Assert.Equal(10f, Wheels[2].motorTorque);
         Assert.True(Get<CinemachineFreeLook>("FollowCam").m_RecenterToTargetHeading.m_enabled);
-        Run("set GameManagement isGasPedalPushing true", "frames 1");
-        Assert.Equal(300f, Wheels[2].motorTorque);
         Run("click Canvas/GearN", "frames 1");
         Assert.Equal(0.5f, Wheels[2].motorTorque);
     }
@@ -61,7 +61,7 @@ public class LevelTests : GameTest
     {
         StartLevel();
         Run("click Canvas/GearD", "set Transform@Car localEulerAngles 330,0,0", "trigger stay Car Ramp", "axis Vertical 1", "frames 1");
-        Assert.Equal(900f, Wheels[2].motorTorque);
+        Assert.Equal(300f, Wheels[2].motorTorque);
         Run("click Canvas/GearR", "trigger stay Car Ramp");
         Assert.Equal(1f, Car.extraTorque);
         Run("set Transform@Car localEulerAngles 20,0,0", "trigger stay Car Ramp");
@@ -87,12 +87,18 @@ public class LevelTests : GameTest
     public void TheLevelCarCarriesWhatWasBoughtInTheGarage()
     {
         OpenGarage(20000);
-        Run("click Canvas/GaragePanel/Upgrades/BrakeUpgradeButton", "click Canvas/GaragePanel/Upgrades/BrakeBuyPanel/BuyButton",
-            "click Canvas/GaragePanel/Rims/Rim2", "click Canvas/GaragePanel/Rims/RimBuyPanel/BuyButton", "click Canvas/GaragePanel/Rims/Rim2",
+        foreach (var part in new[] { "Engine", "Brake", "Steer" })
+        {
+            Run("click Canvas/GaragePanel/Upgrades/" + part + "UpgradeButton", "click Canvas/GaragePanel/Upgrades/" + part + "BuyPanel/BuyButton");
+        }
+        Run("click Canvas/GaragePanel/Rims/Rim2", "click Canvas/GaragePanel/Rims/RimBuyPanel/BuyButton", "click Canvas/GaragePanel/Rims/Rim2",
             "click Canvas/GaragePanel/Sensors/FrontSensorButton", "click Canvas/GaragePanel/Sensors/FrontSensorBuyPanel/BuyButton");
         StartLevel();
 
         Assert.Equal(50f, Car.brakeTorque);
+        Run("click Canvas/GearD", "axis Vertical 1", "axis Horizontal 1", "frames 1");
+        Assert.Equal(200f, Wheels[2].motorTorque);
+        Assert.Equal(25f, Wheels[0].steerAngle);
         Assert.True(Active("Car/FrontLeft/Rims/Rim2"));
         Assert.False(Active("Car/RearRight/Rims/Rim0"));
         Assert.True(GameManagement.instance.isFrontSensorPurchased);
@@ -113,8 +119,10 @@ public class LevelTests : GameTest
         Assert.True(firstCar == null);
         Assert.NotNull(Car);
         Run("call WheelDrive menu", "frames 2");
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.True(MenuManagement.instance.spawnedCars[0].activeSelf);
+        Assert.Equal(25f, Get<WheelDrive>("Car0").m_Wheels[0].steerAngle);
+        Assert.False(Host.Find("Car0/BlobShadowProjector").activeSelf);
     }
 
     [Fact]
@@ -124,7 +132,7 @@ public class LevelTests : GameTest
         var slider = Get<Slider>("Canvas/SteerSlider");
         Run("call SliderWheel bas", "set Slider@Canvas/SteerSlider value 20", "frames 1");
         Assert.Equal(20f, Car.angleinput);
-        Assert.Equal(-30f, slider.minValue);
+        Assert.Equal(-20f, slider.minValue);
         Run("call SliderWheel cek", "frames 1");
         Assert.Equal(0f, Car.angleinput);
         Assert.Equal(0f, slider.value);
@@ -256,18 +264,28 @@ public class LevelTests : GameTest
         Assert.True(Active("Car/DirectionArrow"));
     }
 
+    /// <summary>Buys the car's sensors on the given sides in the garage, then starts level 1.</summary>
+    void StartLevelWithSensors(params string[] sides)
+    {
+        OpenGarage(2500 * sides.Length);
+        foreach (var side in sides)
+        {
+            Run("click Canvas/GaragePanel/Sensors/" + side + "SensorButton", "click Canvas/GaragePanel/Sensors/" + side + "SensorBuyPanel/BuyButton");
+        }
+        StartLevel();
+    }
+
     [Fact]
-    public void ARearSensorLightsItsBarAndBeepsFasterCloser()
+    public void BothSensorsWorkAndTheRearOneBeepsFasterCloser()
     {
         PlayerPrefs.SetInt("Effects", 1);
-        Player.carAndUpgrades[0].isRearSensorPurchased = true;
-        StartLevel();
+        StartLevelWithSensors("Front", "Rear");
         var sensors = Get<ParkSensorManager>("Car");
         var audio = Get<AudioSource>("Car");
         Run("click Canvas/GearR", "trigger stay Car/ParkSensor/Rear/ArkaSolDis/1 Wall", "frames 1");
         Assert.True(Active("Canvas/SensorPanel/Rear"));
-        Assert.False(Active("Canvas/SensorPanel/Front"));
-        Assert.False(Active("Car/ParkSensor/Front"));
+        Assert.True(Active("Canvas/SensorPanel/Front"));
+        Assert.True(Active("Car/ParkSensor/Front"));
         Assert.True(sensors.ArkaSolDis[1]);
         Assert.True(Active("Canvas/SensorPanel/Rear/Column0/Bar2"));
         Assert.False(Active("Canvas/SensorPanel/Rear/Column0/Bar1"));
@@ -295,9 +313,9 @@ public class LevelTests : GameTest
     [Fact]
     public void SensorsIgnoreRoadBumpsAndContainersBelowTheRaisedCar()
     {
-        Player.carAndUpgrades[0].isFrontSensorPurchased = true;
-        StartLevel();
+        StartLevelWithSensors("Front");
         var sensors = Get<ParkSensorManager>("Car");
+        Assert.False(Active("Car/ParkSensor/Rear"));
         Run("trigger stay Car/ParkSensor/Front/OnSagIc/2 RoadBump");
         Assert.False(sensors.OnSagIc[2]);
         Run("set Transform@Car position 0,1,0", "trigger stay Car/ParkSensor/Front/OnSagIc/2 Container");

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's scene manager and events (Unity is not on these machines).
 // As in the engine, a scene asked for loads at the start of the next frame: the objects of the old
 // one end, but those kept with DontDestroyOnLoad, then sceneLoaded is raised, where the host builds
-// the new scene.
+// the new scene. A scene not in the build settings is refused with an error, and nothing loads.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -39,7 +39,18 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() { return active; }
 
-        public static void LoadScene(string sceneName) { pending = sceneName; }
+        /// <summary>The build settings' scenes, which the host names; as in the engine, no other scene loads.</summary>
+        public static readonly List<string> scenesInBuild = new List<string>();
+
+        public static void LoadScene(string sceneName)
+        {
+            if (!scenesInBuild.Contains(sceneName))
+            {
+                Debug.Log("error: Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
+            pending = sceneName;
+        }
 
         internal static void CancelPending() { pending = null; }
 
