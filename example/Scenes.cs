@@ -163,7 +163,7 @@ public static class Scenes
         }
         rims.buyPanel = Child(rimPanel, "RimBuyPanel", false);
         rims.buyButton = NewButton(rims.buyPanel, "BuyButton");
-        rims.closeButton = NewButton(rims.buyPanel, "CloseButton");
+        rims.closeButton = NewButton(rims.buyPanel, "CloseButton", () => rims.BuyPanel(false));
 
         var sensors = managers.AddComponent<SensorUpgrades>();
         var sensorPanel = Child(garage, "Sensors");

@@ -294,8 +294,8 @@ public class CarUpgradesAndPurchase : MonoBehaviour
             // class is unlocked.
             return;
         }
-        // usedCar holds this component's own record of the car last chosen with PurchaseCar. It
-        // starts at 0 and is not loaded from PlayerPrefs here.
+        // usedCar holds this component's own record of the car last chosen with PurchaseCar.
+        // MenuManagement's Start hands it the saved selection.
         if (usedCar == menuManagement.selectedCarIndex)
         {
             choosedCarImage.gameObject.SetActive(true);
@@ -349,31 +349,34 @@ public class CarUpgradesAndPurchase : MonoBehaviour
 
     /// <summary>
     /// Eases the slider toward targetValue, resuming roughly once per frame because the wait is
-    /// shorter than a frame. currentVal is not read.
+    /// shorter than a frame, and sets it there once within 0.1. currentVal is not read.
     /// </summary>
     IEnumerator MakeLerpEngine(Slider CurrSlider, float currentVal, float targetValue)
     {
-        while (CurrSlider.value <= targetValue)
+        while (targetValue - CurrSlider.value > 0.1f)
         {
             CurrSlider.value = Mathf.Lerp(CurrSlider.value, targetValue, Time.deltaTime * lerpTime);
             yield return lerpSeconds;
         }
+        CurrSlider.value = targetValue;
     }
     IEnumerator MakeLerpSteer(Slider CurrSlider, float currentVal, float targetValue)
     {
-        while (CurrSlider.value <= targetValue)
+        while (targetValue - CurrSlider.value > 0.1f)
         {
             CurrSlider.value = Mathf.Lerp(CurrSlider.value, targetValue, Time.deltaTime * lerpTime);
             yield return lerpSeconds;
         }
+        CurrSlider.value = targetValue;
     }
     IEnumerator MakeLerpBrake(Slider CurrSlider, float currentVal, float targetValue)
     {
-        while (CurrSlider.value <= targetValue)
+        while (targetValue - CurrSlider.value > 0.1f)
         {
             CurrSlider.value = Mathf.Lerp(CurrSlider.value, targetValue, Time.deltaTime * lerpTime);
             yield return lerpSeconds;
         }
+        CurrSlider.value = targetValue;
     }
 
 
@@ -672,9 +675,10 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         var engineUpgradeFloat = PlayerPrefs.GetFloat("EngineTorque" + CarName);
         var brakeUpgradeFloat = PlayerPrefs.GetFloat("BrakeTorque" + CarName);
         var steerUpgradeFloat = PlayerPrefs.GetFloat("SteerAngle" + CarName);
-        // Slider maxima come from the car at list index 9 whatever CarName is, so carData.cars
-        // must hold at least ten entries.
-        int realIndex = 9;
+        // Slider maxima come from the shown car, as in the Buy*Upgrade methods.
+        int realIndex = menuManagement.selectedCarIndex;
+        // A bar still easing toward an earlier car's upgrade would pull this car's bar.
+        StopAllCoroutines();
        
         // A stored 0 counts as "never set", since PlayerPrefs.GetFloat returns 0 for a missing
         // key.

@@ -43,6 +43,7 @@ public class MenuManagement : MonoBehaviour
     private void Start()
     {
         dataManager = DataManager.instance;
+        carUpgradesAndPurchase.usedCar = selectedCarIndex;
         ChooseCar(selectedCarIndex);
         UpdateUserUI();
     }
@@ -101,6 +102,15 @@ public class MenuManagement : MonoBehaviour
     {
         PlayerPrefs.SetInt("SelectedLevel", level);
         SceneManager.LoadScene("sahne1");
+    }
+
+    /// <summary>A level's button when the car is chosen first: the garage opens, and using an owned car there starts the level.</summary>
+    public void StartFromCarSelection(int level)
+    {
+        _selectedLevel = level;
+        isStartFromCarSelection = true;
+        carUpgradesAndPurchase.menuPanel.SetActive(false);
+        carUpgradesAndPurchase.garagePanel.SetActive(true);
     }
 
     public void ChangeMode(int mode)

@@ -26,7 +26,7 @@ public class PlayerData
         public bool isRearSensorPurchased;
     }
 
-    /// <summary>A new player owns the first car.</summary>
+    /// <summary>A new player owns no car until the starter purchase (CarUpgradesAndPurchase.PurchaseCar(int)).</summary>
     public static PlayerData NewPlayer(List<DataManager.Car> cars)
     {
         var playerData = new PlayerData();
@@ -34,8 +34,6 @@ public class PlayerData
         {
             playerData.carAndUpgrades.Add(new CarAndUpgrades { carName = car.carName });
         }
-        playerData.carAndUpgrades[0].isPurchased = true;
-        playerData.userOwnedCarClasses.Add(cars[0].carClass.ToString());
         return playerData;
     }
 

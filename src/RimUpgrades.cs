@@ -190,6 +190,7 @@ public class RimUpgrades : MonoBehaviour
     {
         int selectedRim = PlayerPrefs.GetInt("CarRim" + CarName);
         OpenRimSingle(selectedRim);
+        selectedUiOpen(selectedRim);
     }
 
     // Start is called before the first frame update

@@ -37,12 +37,11 @@ public abstract class GameTest
     protected static string TextOf(string path) { return Host.Find(path).GetComponentInChildren<UnityEngine.UI.Text>().text; }
     protected static PlayerData Player { get { return DataManager.instance.playerData; } }
 
-    /// <summary>Opens the garage with coins in hand and class E unlocked.</summary>
+    /// <summary>Takes the starter car, then opens the garage on it with coins in hand.</summary>
     protected void OpenGarage(float coins)
     {
         Player.coins = coins;
-        PlayerPrefs.SetInt("CarClassE", 1);
-        Run("click Canvas/MenuPanel/GarageButton", "call MenuManagement ChooseCar 0");
+        Run("call CarUpgradesAndPurchase PurchaseCar 0", "click Canvas/MenuPanel/GarageButton", "call MenuManagement ChooseCar 0");
     }
 
     /// <summary>Starts level 1 with the selected car, in the given mode.</summary>

@@ -49,10 +49,12 @@ public class GarageTests : GameTest
     [Fact]
     public void AnOwnedCarIsSelectedAndStartsTheLevelChosenBefore()
     {
-        OpenGarage(0);
-        Player.carAndUpgrades[1].isPurchased = true;
-        Run("call MenuManagement ChooseCar 1", "set MenuManagement isStartFromCarSelection true", "set MenuManagement _selectedLevel 3",
-            "click Canvas/GaragePanel/BuyButton");
+        OpenGarage(5000);
+        Run("call MenuManagement ChooseCar 1", "click Canvas/GaragePanel/BuyButton", "click Canvas/GaragePanel/BackButton",
+            "call MenuManagement StartFromCarSelection 3");
+        Assert.True(Active("Canvas/GaragePanel"));
+        Assert.False(Active("Canvas/MenuPanel"));
+        Run("click Canvas/GaragePanel/BuyButton");
 
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedCarIndex"));
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedCar"));
@@ -66,12 +68,23 @@ public class GarageTests : GameTest
     }
 
     [Fact]
+    public void TheSavedCarIsStillSelectedAfterTheMenuLoadsAgain()
+    {
+        OpenGarage(5000);
+        Run("call MenuManagement ChooseCar 1", "click Canvas/GaragePanel/BuyButton", "click Canvas/GaragePanel/BuyButton",
+            "load MainMenu", "click Canvas/MenuPanel/GarageButton");
+        Assert.True(Active("Car1"));
+        Assert.Equal("SELECTED", TextOf(Garage + "BuyButton"));
+        Run("call MenuManagement ChooseCar 0");
+        Assert.Equal("NEXT", TextOf(Garage + "BuyButton"));
+    }
+
+    [Fact]
     public void GoingBackKeepsAnOwnedCarAndDropsOneNotOwned()
     {
-        OpenGarage(0);
-        Player.carAndUpgrades[1].isPurchased = true;
-        Run("call MenuManagement ChooseCar 1", "call CarUpgradesAndPurchase UseCar", "click Canvas/GaragePanel/NextCarButton",
-            "set MenuManagement isStartFromCarSelection true", "click Canvas/GaragePanel/BackButton");
+        OpenGarage(5000);
+        Run("call MenuManagement ChooseCar 1", "click Canvas/GaragePanel/BuyButton", "call CarUpgradesAndPurchase UseCar", "click Canvas/GaragePanel/NextCarButton",
+            "click Canvas/GaragePanel/BackButton", "call MenuManagement StartFromCarSelection 3", "click Canvas/GaragePanel/BackButton");
 
         Assert.Equal(1, MenuManagement.instance.selectedCarIndex);
         Assert.True(Active("Car1"));
@@ -126,14 +139,14 @@ public class GarageTests : GameTest
     [Fact]
     public void TheStarterCarIsFreeAndUnlocksClassE()
     {
-        Run("call CarUpgradesAndPurchase PurchaseCar 1");
+        Assert.False(Player.carAndUpgrades[0].isPurchased);
+        Run("call CarUpgradesAndPurchase PurchaseCar 0");
         Assert.Equal(1, PlayerPrefs.GetInt("CarClassE"));
-        Assert.True(Player.carAndUpgrades[1].isPurchased);
+        Assert.True(Player.carAndUpgrades[0].isPurchased);
         Assert.Equal(0, Player.coins);
-        Assert.Equal(45, PlayerPrefs.GetFloat("CurrentGasoline1"));
+        Assert.Equal(40, PlayerPrefs.GetFloat("CurrentGasoline0"));
 
-        Run("click Canvas/MenuPanel/GarageButton", "call CarUpgradesAndPurchase PurchaseCar 1");
-        Assert.Equal(1, PlayerPrefs.GetInt("SelectedCarIndex"));
+        Run("click Canvas/MenuPanel/GarageButton", "call CarUpgradesAndPurchase PurchaseCar 0");
         Assert.True(Active("Canvas/MenuPanel"));
         Assert.False(Active("Canvas/GaragePanel"));
     }
@@ -141,14 +154,17 @@ public class GarageTests : GameTest
     [Fact]
     public void UpgradesRaiseEachPartByAFifthOfItsRange()
     {
-        OpenGarage(15000);
+        OpenGarage(20000);
+        var engineBar = Get<Slider>(Upgrades + "EngineSlider");
+        Assert.Equal(600f, engineBar.maxValue);
+        Assert.Equal(90f, Get<Slider>(Upgrades + "BrakeSlider").maxValue);
         Run("click " + Upgrades + "EngineUpgradeButton");
         Assert.True(Active(Upgrades + "EngineBuyPanel"));
         string log = Run("click " + Upgrades + "EngineBuyPanel/BuyButton",
             "click " + Upgrades + "BrakeUpgradeButton", "click " + Upgrades + "BrakeBuyPanel/BuyButton",
             "click " + Upgrades + "SteerUpgradeButton", "click " + Upgrades + "SteerBuyPanel/BuyButton", "frames 300");
 
-        Assert.Equal(0, Player.coins);
+        Assert.Equal(5000, Player.coins);
         Assert.Equal(200, PlayerPrefs.GetFloat("EngineTorquePocket"));
         Assert.Equal(50, PlayerPrefs.GetFloat("BrakeTorquePocket"));
         Assert.Equal(25, PlayerPrefs.GetFloat("SteerAnglePocket"));
@@ -156,8 +172,11 @@ public class GarageTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("BrakeUpgradeIndexPocket"));
         Assert.Equal(1, PlayerPrefs.GetInt("SteerUpgradeIndexPocket"));
         Assert.False(Active(Upgrades + "EngineBuyPanel"));
-        Assert.InRange(Get<Slider>(Upgrades + "EngineSlider").value, 199f, 200f);
+        Assert.Equal(200f, engineBar.value);
         Assert.Contains("[analytics] purchase CarSetupEngine EngineLevel1", log);
+
+        Run("click " + Upgrades + "EngineUpgradeButton", "click " + Upgrades + "EngineBuyPanel/BuyButton", "call MenuManagement ChooseCar 1", "frames 300");
+        Assert.Equal(100f, engineBar.value);
     }
 
     [Fact]
@@ -192,6 +211,7 @@ public class GarageTests : GameTest
         Assert.Contains("Not enough Cash", Run("click " + Rims + "RimBuyPanel/BuyButton"));
         Assert.Equal(1000, Player.coins);
         Run("click " + Rims + "RimBuyPanel/CloseButton");
+        Assert.False(Active(Rims + "RimBuyPanel"));
         Assert.True(Active("Car0/FrontLeft/Rims/Rim0"));
         Assert.True(Get<Image>(Rims + "Rim0/Marker").enabled);
         Assert.False(Get<Image>(Rims + "Rim2/Marker").enabled);
@@ -209,6 +229,8 @@ public class GarageTests : GameTest
         Run("call MenuManagement ChooseCar 1");
         Assert.Equal("2000 C", TextOf(Rims + "Rim2"));
         Assert.True(Active("Car1/FrontLeft/Rims/Rim0"));
+        Assert.True(Get<Image>(Rims + "Rim0/Marker").enabled);
+        Assert.False(Get<Image>(Rims + "Rim2/Marker").enabled);
         Run("call MenuManagement ChooseCar 0");
         Assert.Equal("USE", TextOf(Rims + "Rim2"));
         Assert.True(Active("Car0/FrontLeft/Rims/Rim2"));

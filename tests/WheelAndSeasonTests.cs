@@ -60,7 +60,7 @@ public class WheelAndSeasonTests : GameTest
     public void TheGKeyOffersOneOfTheFreeCarsNotOwned()
     {
         var pool = Get<LuckyWheelDetector>(Wheel + "Pointer").availableCars.Select(car => car.carName);
-        Assert.Equal(new[] { "Courier", "Breeze", "Harbor", "Granite", "Regent" }, pool);
+        Assert.Equal(new[] { "Pocket", "Courier", "Breeze", "Harbor", "Granite", "Regent" }, pool);
         Run("key G down", "frames 1", "key G up");
         Assert.True(Active("Canvas/RewardPanel/CarRewardPanel"));
         Assert.EndsWith("Unlocked And Purchased!", TextOf("Canvas/RewardPanel/CarRewardPanel/CarRewardText"));

@@ -97,6 +97,11 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopAllCoroutines()
+        {
+            EngineLoop.coroutines.RemoveAll(c => c.owner == this);
+        }
+
         public void Invoke(string methodName, float time)
         {
             EngineLoop.invokes.Add((this, methodName, Time.time + time));
