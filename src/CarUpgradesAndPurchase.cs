@@ -77,6 +77,7 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         menuManagement.dataManager.playerData.BuyCarFromReward(index, car);
 
         menuManagement.UpdateUserUI();
+        seasonManager.CalculateAgain();
 
         // GiveCarReward looks up the reward car's position in the full car list by name, because
         // index only points into the passed-in list. A name missing from carData gives -1.
@@ -127,6 +128,7 @@ public class CarUpgradesAndPurchase : MonoBehaviour
                 buyImage.SetActive(false);
                 nextImage.gameObject.SetActive(true);
                 menuManagement.ClosePriceText();
+                seasonManager.CalculateAgain();
             }
 
         }
@@ -166,6 +168,7 @@ public class CarUpgradesAndPurchase : MonoBehaviour
                 gAManager.LogCurrencySink((int)needCoin, GAManager.CurrencySource.Shop, GAManager.Currency.Coin, null);
                 gAManager.SendPurchases(GAManager.PurchaseType.Car, "CarName " + menuManagement.dataManager.carData.cars[menuManagement.selectedCarIndex].carName);
                 firebaseManager.LogCarPurchase(menuManagement.dataManager.carData.cars[menuManagement.selectedCarIndex].carName, needCoin);
+                seasonManager.CalculateAgain();
 
             }
         }

@@ -341,13 +341,11 @@ public class SeasonManager : MonoBehaviour
                     }
                     seasonStarText.text = seasonTwoCount + "/" + maxStar;
 
-                    // At exactly 0 missing stars neither branch runs, so requireStarText keeps
-                    // whatever it showed before.
                     if (calculatedReqStar >= 1)
                     {
                         requireStarText.text = "COLLECT " + calculatedReqStar + " more stars!";
                     }
-                    else if (calculatedReqStar < 0)
+                    else if (calculatedReqStar <= 0)
                     {
                         requireStarText.text = "ALL STARS COLLECTED!";
                     }
@@ -367,7 +365,7 @@ public class SeasonManager : MonoBehaviour
                     {
                         requireStarText.text = "COLLECT " + calculatedReqStar + " more stars!";
                     }
-                    else if (calculatedReqStar < 0)
+                    else if (calculatedReqStar <= 0)
                     {
                         requireStarText.text = "ALL STARS COLLECTED!";
                     }
@@ -387,7 +385,7 @@ public class SeasonManager : MonoBehaviour
                     {
                         requireStarText.text = "COLLECT " + calculatedReqStar + " more stars!";
                     }
-                    else if (calculatedReqStar < 0)
+                    else if (calculatedReqStar <= 0)
                     {
                         requireStarText.text = "ALL STARS COLLECTED!";
                     }
@@ -407,7 +405,7 @@ public class SeasonManager : MonoBehaviour
                     {
                         requireStarText.text = "COLLECT " + calculatedReqStar + " more stars!";
                     }
-                    else if (calculatedReqStar < 0)
+                    else if (calculatedReqStar <= 0)
                     {
                         requireStarText.text = "ALL STARS COLLECTED!";
                     }

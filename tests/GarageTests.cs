@@ -145,6 +145,7 @@ public class GarageTests : GameTest
         Assert.True(Player.carAndUpgrades[0].isPurchased);
         Assert.Equal(0, Player.coins);
         Assert.Equal(40, PlayerPrefs.GetFloat("CurrentGasoline0"));
+        Assert.True(SeasonManager.instance.seasons[0].isOpened);
 
         Run("click Canvas/MenuPanel/GarageButton", "call CarUpgradesAndPurchase PurchaseCar 0");
         Assert.True(Active("Canvas/MenuPanel"));

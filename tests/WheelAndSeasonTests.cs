@@ -101,6 +101,20 @@ public class WheelAndSeasonTests : GameTest
     }
 
     [Fact]
+    public void BuyingACarOfTheClassAskedOpensItsSeasonAtOnce()
+    {
+        PlayerPrefs.SetInt("TotalStarCount", 25);
+        PlayerPrefs.SetInt("CarClassD", 1);
+        Run("load MainMenu");
+        Assert.Equal("ALL STARS COLLECTED!", TextOf(Seasons + "NormalStages/Season2/RequireStarText"));
+        Assert.False(SeasonManager.instance.seasons[1].isOpened);
+
+        OpenGarage(10000);
+        Run("call MenuManagement ChooseCar 2", "click Canvas/GaragePanel/BuyButton");
+        Assert.True(SeasonManager.instance.seasons[1].isOpened);
+    }
+
+    [Fact]
     public void ASeasonStaysLockedWithoutItsCarClass()
     {
         PlayerPrefs.SetInt("TotalStarCount", 30);
