@@ -24,8 +24,7 @@ public static class Scenes
         prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         if (scene.name == "MainMenu") BuildMenu();
-        else if (scene.name == "sahne1") BuildLevel();
-        else throw new ArgumentException("no scene named " + scene.name);
+        else BuildLevel();
         foreach (var root in roots) root.SetActive(true);
         roots.Clear();
     }
