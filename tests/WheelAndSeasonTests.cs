@@ -103,6 +103,7 @@ public class WheelAndSeasonTests : GameTest
     [Fact]
     public void BuyingACarOfTheClassAskedOpensItsSeasonAtOnce()
     {
+        // Saved progress: the stars, and class D open for sale (no script here writes that flag).
         PlayerPrefs.SetInt("TotalStarCount", 25);
         PlayerPrefs.SetInt("CarClassD", 1);
         Run("load MainMenu");
