@@ -33,9 +33,8 @@ public class LuckyWheelDetector : MonoBehaviour
     }
 
     public void CheckCar() { 
-        // This takes the player data list itself, not a copy, so removing entries below also
-        // removes them from userNotOwnedCars.
-        availableCars = dataManager.playerData.userNotOwnedCars;
+        // A copy: the cars removed below stay in the player's userNotOwnedCars.
+        availableCars = new List<DataManager.Car>(dataManager.playerData.userNotOwnedCars);
 
         // The loop runs backwards so removing an entry leaves the indexes still to be visited
         // unchanged.
@@ -143,7 +142,7 @@ public class LuckyWheelDetector : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.G))
+        if (Input.GetKeyDown(KeyCode.G) && isCarAvailable)
         {
             int indexRandom = Random.Range(0, availableCars.Count);
             CarIndex = indexRandom;

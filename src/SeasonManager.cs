@@ -614,8 +614,7 @@ public class SeasonManager : MonoBehaviour
         }
         else
         {
-            // This destroys the registered component, not the new one.
-            Destroy(instance);
+            Destroy(this);
         }
     }
 

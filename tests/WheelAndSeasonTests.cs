@@ -45,6 +45,7 @@ public class WheelAndSeasonTests : GameTest
         Assert.True(Player.carAndUpgrades[8].isPurchased);
         Assert.Equal(1, PlayerPrefs.GetInt("RewardCarRegent"));
         Assert.Equal(new[] { "A" }, Player.userOwnedCarClassesFromReward);
+        Assert.DoesNotContain(Player.userNotOwnedCars, car => car.carName == "Regent");
         Assert.Equal(70, PlayerPrefs.GetFloat("CurrentGasoline8"));
         Assert.Equal(12, PlayerPrefs.GetFloat("CurrentGasoline0"));
         Assert.Equal(0, MenuManagement.instance.selectedCarIndex);
@@ -61,6 +62,7 @@ public class WheelAndSeasonTests : GameTest
     {
         var pool = Get<LuckyWheelDetector>(Wheel + "Pointer").availableCars.Select(car => car.carName);
         Assert.Equal(new[] { "Pocket", "Courier", "Breeze", "Harbor", "Granite", "Regent" }, pool);
+        Assert.Contains(Player.userNotOwnedCars, car => car.carType == DataManager.CARTYPES.PremiumCar);
         Run("key G down", "frames 1", "key G up");
         Assert.True(Active("Canvas/RewardPanel/CarRewardPanel"));
         Assert.EndsWith("Unlocked And Purchased!", TextOf("Canvas/RewardPanel/CarRewardPanel/CarRewardText"));
@@ -144,6 +146,8 @@ public class WheelAndSeasonTests : GameTest
 
         Assert.Equal("50/50", TextOf("Canvas/Progress/TotalLvlText"));
         Assert.Equal("%100", TextOf("Canvas/Progress/ProgressHellText"));
+        Run("call CarUpgradesAndPurchase PurchaseCar 0");
+        Assert.Equal("50/50", TextOf("Canvas/Progress/TotalLvlText"));
         Assert.True(seasons.bonusModes[0].isLocked);
         Assert.False(seasons.bonusModes[1].isLocked);
 
