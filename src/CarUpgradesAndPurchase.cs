@@ -343,10 +343,9 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         dataManager = DataManager.instance;
         menuManagement = MenuManagement.instance;
         firebaseManager = FirebaseManager.instance;
-        CheckUpgrades();
-        // This runs after CheckUpgrades, so these price texts replace any "MAX. LEVEL" text set
-        // there.
+        // The prices come first, so CheckUpgrades puts "MAX. LEVEL" on a part at level 5.
         WriteUpgradeValues();
+        CheckUpgrades();
     }
 
 
@@ -630,7 +629,7 @@ public class CarUpgradesAndPurchase : MonoBehaviour
             menuManagement.UpdateUserUI();
 
             gAManager.LogCurrencySink((int)steerUpgradePrice, GAManager.CurrencySource.Shop, GAManager.Currency.Coin, null);
-            gAManager.SendPurchases(GAManager.PurchaseType.CarSetupBrake, "SteerLevel" + upgradeIndex);
+            gAManager.SendPurchases(GAManager.PurchaseType.CarSetupSteer, "SteerLevel" + upgradeIndex);
 
 
         }

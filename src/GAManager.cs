@@ -7,7 +7,7 @@ public class GAManager : MonoBehaviour
 
     public enum CurrencySource { Shop, LuckyWheel }
     public enum Currency { Coin }
-    public enum PurchaseType { Car, CarSetupEngine, CarSetupBrake, Rim }
+    public enum PurchaseType { Car, CarSetupEngine, CarSetupBrake, CarSetupSteer, Rim }
 
     private void Awake()
     {

@@ -32,6 +32,8 @@ public class RotateCinemachineFreeLookCam : MonoBehaviour, IBeginDragHandler, ID
     private float yDelta;
 
     private bool isDragging;
+    /// <summary>Set by the preview, whose steady input Update keeps; a drag's delta is used once.</summary>
+    private bool isPreviewRotating;
 
     private Vector3 globalMousePos;
 
@@ -75,8 +77,7 @@ public class RotateCinemachineFreeLookCam : MonoBehaviour, IBeginDragHandler, ID
             m_DraggingPlane = data.pointerEnter.transform as RectTransform;
         }
 
-        // The deltas update only when the point lands on the plane. Otherwise the last values keep
-        // being applied each frame until the next OnDrag or until the drag ends.
+        // The deltas update only when the point lands on the plane.
         if (RectTransformUtility.ScreenPointToWorldPointInRectangle(m_DraggingPlane, data.position,
             data.pressEventCamera, out globalMousePos))
         {
@@ -99,6 +100,12 @@ public class RotateCinemachineFreeLookCam : MonoBehaviour, IBeginDragHandler, ID
                 // Each virtual camera needs a CinemachineOrbitalTransposer, and only its X axis
                 // follows the drag.
                 allVirtualCams[i].GetCinemachineComponent<CinemachineOrbitalTransposer>().m_XAxis.m_InputAxisValue = xDelta;
+            }
+            // A pointer held still sends no OnDrag, so a drag's delta turns the cameras for one frame.
+            if (!isPreviewRotating)
+            {
+                xDelta = 0;
+                yDelta = 0;
             }
         }
     }
@@ -123,6 +130,7 @@ public class RotateCinemachineFreeLookCam : MonoBehaviour, IBeginDragHandler, ID
     public void RotateCamForModificationPreview(bool isRotate)
     {
         isDragging = isRotate;
+        isPreviewRotating = isRotate;
         // While isRotate is true, Update feeds a steady 0.1 X input, which turns the preview
         // automatically.
         xDelta = 0.1f;

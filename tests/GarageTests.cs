@@ -292,7 +292,11 @@ public class GarageTests : GameTest
         Assert.Equal(-1f, freeLook.m_YAxis.m_InputAxisValue);
         Assert.Equal(1f, orbit.m_XAxis.m_InputAxisValue);
 
-        Run("drag " + Garage + "CameraPanel end", "frames 1");
+        Run("frames 1");
+        Assert.Equal(0f, freeLook.m_XAxis.m_InputAxisValue);
+        Assert.Equal(0f, orbit.m_XAxis.m_InputAxisValue);
+
+        Run("drag " + Garage + "CameraPanel move 20 20", "frames 1", "drag " + Garage + "CameraPanel end");
         Assert.Equal(0f, freeLook.m_XAxis.m_InputAxisValue);
         Assert.Equal(0f, orbit.m_XAxis.m_InputAxisValue);
     }
