@@ -33,15 +33,21 @@ public class ParkOnay : MonoBehaviour
     private Color ilkColor;
     public GameObject tutorialParkedPanel;
 
-    private void Start()
+    /// <summary>
+    /// Looks the countdown up before any spot's Start hides it, since Find skips inactive objects.
+    /// </summary>
+    private void Awake()
     {
-
-       
         if (sensorGeriSayim == null)
         {
             sensorGeriSayim = GameObject.Find("sensorOnay");
         }
+    }
 
+    private void Start()
+    {
+
+       
         gameManagement = GameManagement.instance;
 
         sensorGeriSayim.gameObject.SetActive(false);

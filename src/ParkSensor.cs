@@ -187,9 +187,9 @@ public class ParkSensor : MonoBehaviour
     {
 
 
-        // Exit clears a flag without the Container and height checks, and it reads sensorUi
-        // without a null check.
-        if (other.gameObject.layer == LayerMask.NameToLayer("Level") && !other.gameObject.name.Contains("RoadBump"))
+        // Exit clears a flag without the Container and height checks; with no panel, as in the
+        // stay handler, nothing was set.
+        if (other.gameObject.layer == LayerMask.NameToLayer("Level") && !other.gameObject.name.Contains("RoadBump") && sensorManager.sensorUi != null)
         {
             //if obstacle leaves the sensor area
             switch (sensorKonum)

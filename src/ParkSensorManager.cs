@@ -104,7 +104,8 @@ public class ParkSensorManager : MonoBehaviour
         //sesi açýk mý kapalý mý atama
 
         if (gameManagement) {
-            if (gameManagement.isFinished || !gameManagement.isTimerStarted)
+            // With effects off the bands below leave Vol as it was, so the beep is muted here.
+            if (gameManagement.isFinished || !gameManagement.isTimerStarted || !gameManagement.isEffectsOpen())
             {
                 audioSource.mute = true;
             }

@@ -103,7 +103,7 @@ public class WheelDrive : MonoBehaviour
     {
         for (int i = 0; i < m_Wheels.Length; i++)
         {
-            if (m_Wheels[i].name.Contains("FrontLeft") && m_Wheels[i].name.Contains("FrontRight"))
+            if (m_Wheels[i].name.Contains("FrontLeft") || m_Wheels[i].name.Contains("FrontRight"))
             {
                 m_Wheels[i].enabled = false;
             }
@@ -130,7 +130,7 @@ public class WheelDrive : MonoBehaviour
     {
         for (int i = 0; i < m_Wheels.Length; i++)
         {
-            if (m_Wheels[i].name.Contains("FrontLeft") && m_Wheels[i].name.Contains("FrontRight"))
+            if (m_Wheels[i].name.Contains("FrontLeft") || m_Wheels[i].name.Contains("FrontRight"))
             {
                 m_Wheels[i].enabled = true;
             }

@@ -302,6 +302,8 @@ public class LevelTests : GameTest
         Run("trigger stay Car/ParkSensor/Rear/ArkaSolDis/0 Wall", "frames 3");
         Assert.Equal(0.2f, audio.volume);
         Assert.False(audio.mute);
+        Run("pref int Effects 0", "frames 1");
+        Assert.True(audio.mute);
 
         Run("trigger exit Car/ParkSensor/Rear/ArkaSolDis/0 Wall", "trigger exit Car/ParkSensor/Rear/ArkaSolDis/1 Wall", "frames 2");
         Assert.Equal(0f, audio.volume);
