@@ -33,8 +33,9 @@ public class LuckyWheelDetector : MonoBehaviour
     }
 
     public void CheckCar() { 
-        // A copy: the cars removed below stay in the player's userNotOwnedCars.
-        availableCars = new List<DataManager.Car>(dataManager.playerData.userNotOwnedCars);
+        // This takes the player data list itself, not a copy, so removing entries below also
+        // removes them from userNotOwnedCars.
+        availableCars = dataManager.playerData.userNotOwnedCars;
 
         // The loop runs backwards so removing an entry leaves the indexes still to be visited
         // unchanged.

@@ -65,14 +65,13 @@ public class PlayerData
     }
 
     /// <summary>
-    /// The car stays in the given list: the caller reads it afterwards and removes it itself.
+    /// The car stays in the list: the caller reads it afterwards and removes it itself.
     /// </summary>
     public void BuyCarFromReward(int index, List<DataManager.Car> cars)
     {
         var car = cars[index];
         Upgrades(car.carName).isPurchased = true;
         AddClass(userOwnedCarClassesFromReward, car.carClass);
-        userNotOwnedCars.RemoveAll(x => x.carName == car.carName);
         PlayerPrefs.SetInt("RewardCar" + car.carName, 1);
         Save();
     }

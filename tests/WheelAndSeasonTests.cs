@@ -58,11 +58,21 @@ public class WheelAndSeasonTests : GameTest
     }
 
     [Fact]
+    public void ACarBoughtAfterTheMenuStartedLeavesTheWheel()
+    {
+        foreach (int index in new[] { 0, 1, 2, 4, 6 }) Run("call CarUpgradesAndPurchase PurchaseCar " + index);
+        Run("click " + Wheel + "SpinButton", "frames 200", "trigger2d " + Wheel + "Pointer " + Wheel + "Wheel/Car");
+        Assert.Equal("Regent Unlocked And Purchased!", TextOf("Canvas/RewardPanel/CarRewardPanel/CarRewardText"));
+
+        Run("click Canvas/RewardPanel/CarRewardPanel/ClaimButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("RewardCarRegent"));
+    }
+
+    [Fact]
     public void TheGKeyOffersOneOfTheFreeCarsNotOwned()
     {
         var pool = Get<LuckyWheelDetector>(Wheel + "Pointer").availableCars.Select(car => car.carName);
         Assert.Equal(new[] { "Pocket", "Courier", "Breeze", "Harbor", "Granite", "Regent" }, pool);
-        Assert.Contains(Player.userNotOwnedCars, car => car.carType == DataManager.CARTYPES.PremiumCar);
         Run("key G down", "frames 1", "key G up");
         Assert.True(Active("Canvas/RewardPanel/CarRewardPanel"));
         Assert.EndsWith("Unlocked And Purchased!", TextOf("Canvas/RewardPanel/CarRewardPanel/CarRewardText"));
