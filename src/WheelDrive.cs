@@ -196,13 +196,9 @@ public class WheelDrive : MonoBehaviour
     public void GetCarTechnicValues(string CarName)
     {
         selectedCarIndex = PlayerPrefs.GetInt("SelectedCar");
-        float brakeTourqueVal = PlayerPrefs.GetFloat("BrakeTorque" + CarName);
-        float engineTorqueVal = PlayerPrefs.GetFloat("EngineTorque" + CarName);
-        float steerAngleVal = PlayerPrefs.GetFloat("SteerAngle" + CarName);
-
-        brakeTorque = brakeTourqueVal;
-        maxTorque = engineTorqueVal;
-        maxAngle = steerAngleVal;
+        brakeTorque = PlayerPrefs.GetFloat("BrakeTorque" + CarName);
+        maxTorque = PlayerPrefs.GetFloat("EngineTorque" + CarName);
+        maxAngle = PlayerPrefs.GetFloat("SteerAngle" + CarName);
     }
 
     /// <summary>
