@@ -9,7 +9,7 @@ public class CarUpgradesAndPurchase : MonoBehaviour
     public MenuManagement menuManagement;
 
     [Header("Engine,Brake,ControlSetupUI")]
-    public float currSteerAngle;
+    public float currentUpgradeValue;
     public float currentBrakePower;
     public float currentSteerAngle;
     public Slider engineUpgradeSlider;
@@ -81,16 +81,16 @@ public class CarUpgradesAndPurchase : MonoBehaviour
 
         // GiveCarReward looks up the reward car's position in the full car list by name, because
         // index only points into the passed-in list. A name missing from carData gives -1.
-        int neededCarReward = dataManager.carData.cars.FindIndex(x => x.carName == car[index].carName);
+        int rewardCarIndex = dataManager.carData.cars.FindIndex(x => x.carName == car[index].carName);
 
         // The selection is swapped to the reward car and restored at the end. The
         // selectedCarIndex-based gasoline key, WriteCarGasolineValues and the defaults in
         // CalculateValues then act on the reward car without changing what the garage shows.
         var savedGarageCarIndex = menuManagement.selectedCarIndex;
 
-        menuManagement.selectedCarIndex = neededCarReward;
+        menuManagement.selectedCarIndex = rewardCarIndex;
 
-        PlayerPrefs.SetFloat("CurrentGasoline" + neededCarReward, car[index].currentGasolineTankSize);
+        PlayerPrefs.SetFloat("CurrentGasoline" + rewardCarIndex, car[index].currentGasolineTankSize);
 
         // selectedCarIndex reads menuManagement.selectedCarIndex, so this key uses the reward
         // car's index only while the swap above is in place.
@@ -481,15 +481,15 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         {
 
 
-            currSteerAngle = PlayerPrefs.GetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName);
+            currentUpgradeValue = PlayerPrefs.GetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName);
 
             // A stored 0 means no torque has been saved yet, so the car's minimum is saved and
             // used as the base.
-            if (currSteerAngle == 0)
+            if (currentUpgradeValue == 0)
             {
                 PlayerPrefs.SetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName, dataManager.carData.cars[selectedCarIndex].minEngineTorque);
 
-                currSteerAngle = PlayerPrefs.GetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName);
+                currentUpgradeValue = PlayerPrefs.GetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName);
             }
 
             // The slider spans 0 to the car's maximum, so the fill shows the stored value as a
@@ -503,13 +503,13 @@ public class CarUpgradesAndPurchase : MonoBehaviour
 
 
 
-            currSteerAngle += addStep;
+            currentUpgradeValue += addStep;
 
-            StartCoroutine(MakeLerpEngine(engineUpgradeSlider, engineUpgradeSlider.value, currSteerAngle));
+            StartCoroutine(MakeLerpEngine(engineUpgradeSlider, engineUpgradeSlider.value, currentUpgradeValue));
 
             // Saved right away, whether or not the slider animation has finished. Upgrade state is
             // keyed by carName, so renaming a car loses its progress.
-            PlayerPrefs.SetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName, currSteerAngle);
+            PlayerPrefs.SetFloat("EngineTorque" + dataManager.carData.cars[selectedCarIndex].carName, currentUpgradeValue);
 
             Panels(false, 0);
 
@@ -544,13 +544,13 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         if ((upgradeIndex < 5) && (dataManager.playerData.LoseCash(brakeUpgradePrice)))
         {
 
-            currSteerAngle = PlayerPrefs.GetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName);
+            currentUpgradeValue = PlayerPrefs.GetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName);
 
-            if (currSteerAngle == 0)
+            if (currentUpgradeValue == 0)
             {
                 PlayerPrefs.SetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName, dataManager.carData.cars[selectedCarIndex].minBrakePower);
 
-                currSteerAngle = PlayerPrefs.GetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName);
+                currentUpgradeValue = PlayerPrefs.GetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName);
             }
 
             brakeUpgradeSlider.minValue = 0;
@@ -560,11 +560,11 @@ public class CarUpgradesAndPurchase : MonoBehaviour
             // 10.
             float addStep = (dataManager.carData.cars[selectedCarIndex].maxBrakePower - dataManager.carData.cars[selectedCarIndex].minBrakePower) / 5;
 
-            currSteerAngle += addStep;
+            currentUpgradeValue += addStep;
 
-            StartCoroutine(MakeLerpBrake(brakeUpgradeSlider, brakeUpgradeSlider.value, currSteerAngle));
+            StartCoroutine(MakeLerpBrake(brakeUpgradeSlider, brakeUpgradeSlider.value, currentUpgradeValue));
 
-            PlayerPrefs.SetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName, currSteerAngle);
+            PlayerPrefs.SetFloat("BrakeTorque" + dataManager.carData.cars[selectedCarIndex].carName, currentUpgradeValue);
 
             Panels(false, 1);
 
@@ -599,13 +599,13 @@ public class CarUpgradesAndPurchase : MonoBehaviour
         if ((upgradeIndex < 5) && (dataManager.playerData.LoseCash(steerUpgradePrice)))
         {
 
-            currSteerAngle = PlayerPrefs.GetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName);
+            currentUpgradeValue = PlayerPrefs.GetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName);
 
-            if (currSteerAngle == 0)
+            if (currentUpgradeValue == 0)
             {
                 PlayerPrefs.SetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName, dataManager.carData.cars[selectedCarIndex].minSteerAngle);
 
-                currSteerAngle = PlayerPrefs.GetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName);
+                currentUpgradeValue = PlayerPrefs.GetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName);
             }
 
             steerUpgradeSlider.minValue = 0;
@@ -614,11 +614,11 @@ public class CarUpgradesAndPurchase : MonoBehaviour
             // Same five-step scheme. For example, min 20 and max 45 give a step of 5.
             float addStep = (dataManager.carData.cars[selectedCarIndex].maxSteerAngle - dataManager.carData.cars[selectedCarIndex].minSteerAngle) / 5;
 
-            currSteerAngle += addStep;
+            currentUpgradeValue += addStep;
 
-            StartCoroutine(MakeLerpSteer(steerUpgradeSlider, steerUpgradeSlider.value, currSteerAngle));
+            StartCoroutine(MakeLerpSteer(steerUpgradeSlider, steerUpgradeSlider.value, currentUpgradeValue));
 
-            PlayerPrefs.SetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName, currSteerAngle);
+            PlayerPrefs.SetFloat("SteerAngle" + dataManager.carData.cars[selectedCarIndex].carName, currentUpgradeValue);
 
             Panels(false, 2);
 
