@@ -42,14 +42,14 @@ public class SensorUpgrades : MonoBehaviour
     /// </summary>
     public void CheckSensorStatus()
     {
-        bool frontIsPurchased, rearIsPurhased;
+        bool frontIsPurchased, rearIsPurchased;
         int carIndex;
 
         // Used both for carAndUpgrades and carData.cars, so the two lists must share order.
         carIndex = menuManagement.selectedCarIndex;
 
         frontIsPurchased = dataManager.playerData.carAndUpgrades[carIndex].isFrontSensorPurchased;
-        rearIsPurhased = dataManager.playerData.carAndUpgrades[carIndex].isRearSensorPurchased;
+        rearIsPurchased = dataManager.playerData.carAndUpgrades[carIndex].isRearSensorPurchased;
 
         if (frontIsPurchased)
         {
@@ -64,7 +64,7 @@ public class SensorUpgrades : MonoBehaviour
             frontSensorPriceText.text = (frontSensorPrice+" C");
         }
 
-        if (rearIsPurhased)
+        if (rearIsPurchased)
         {
             rearSensorBuyButton.GetComponentInChildren<Text>().text = "";
             rearSensorPurchasedImage.gameObject.SetActive(true);
