@@ -101,7 +101,7 @@ public class ParkSensorManager : MonoBehaviour
         audioSource.volume = Vol;
 
         time += Time.deltaTime;
-        //sesi açýk mý kapalý mý atama
+        //sesi açık mı kapalı mı atama
 
         if (gameManagement) {
             // With effects off the bands below leave Vol as it was, so the beep is muted here.
@@ -220,7 +220,7 @@ public class ParkSensorManager : MonoBehaviour
 
 
 
-        //ekrandaki SensorPanel objesinin açýk kapalý olma halini belirleme
+        //ekrandaki SensorPanel objesinin açık kapalı olma halini belirleme
         if (!SceneManager.GetActiveScene().name.Contains("Menu")) {
             // The panel shows when reversing below speed 2, or whenever in drive. It hides above
             // speed 3 or in N or P, and between 2 and 3 it stays as it was.
